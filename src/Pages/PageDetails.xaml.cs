@@ -16,6 +16,7 @@ public partial class PageDetails : ContentPage
         LoadCommunity();
 
         InitializeComponent();
+        StartFlashingAnimation();
 
         StartColorCycleAnimation();
         BindingContext = this;
@@ -30,7 +31,7 @@ public partial class PageDetails : ContentPage
 
             // Change color
             var colors = new[] { "Red", "Orange", "Yellow", "Green", "Blue", "Indigo", "Violet" };
-            indicatorView.IndicatorColor = Color.FromArgb(colors[new Random().Next(colors.Length)]);
+            indicatorView.IndicatorColor = Color.Parse(colors[new Random().Next(colors.Length)]);
 
             // Fade in
             await indicatorView.FadeTo(1, 1000);

@@ -19,12 +19,6 @@ namespace Juice_Pro_Evolve
         private Frame animatedCardAnnual;
         private BoxView animatedBoxViewMonthly;
 
-        public PageDetails()
-        {
-            InitializeComponent();
-
-        }
-
         private void InitializeComponent()
         {
             Title = "What's New";
@@ -381,12 +375,6 @@ namespace Juice_Pro_Evolve
                 return value;
             }
             return null;
-        }
-
-        private async void Button_Clicked(object sender, EventArgs e)
-        {
-            await DisplayAlert("Coming Soon..", "This will be available shortly.", "OK");
-
         }
     }
 }

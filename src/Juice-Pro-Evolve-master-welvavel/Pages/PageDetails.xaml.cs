@@ -1,5 +1,4 @@
 using CommunityToolkit.Maui.Extensions;
-using Juice_Pro_Evolve.Database;
 using Microsoft.Maui.Storage;
 using System.Net.NetworkInformation;
 namespace Juice_Pro_Evolve;
@@ -8,7 +7,6 @@ using MailChimp.Net.Interfaces;
 using MailChimp.Net.Models;
 using MailChimp.Net.Core;
 using System.Threading.Tasks;
-using Microsoft.Maui.Platform;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using System;

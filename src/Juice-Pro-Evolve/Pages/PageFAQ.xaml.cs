@@ -7,7 +7,6 @@ using System.Resources;
 using System.Net.Http;
 using System.Text.Json;
 using System;
-using Microsoft.Maui.ApplicationModel.Communication;
 using CommunityToolkit.Maui.Views;
 
 namespace Juice_Pro_Evolve;
