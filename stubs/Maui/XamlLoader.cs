@@ -11,6 +11,7 @@ using System.Xml.Linq;
 
 [assembly: Microsoft.Maui.Controls.XmlnsDefinition("http://schemas.microsoft.com/dotnet/2021/maui", "Microsoft.Maui.Controls")]
 [assembly: Microsoft.Maui.Controls.XmlnsDefinition("http://schemas.microsoft.com/dotnet/2021/maui", "Microsoft.Maui.Controls.Shapes")]
+[assembly: Microsoft.Maui.Controls.XmlnsDefinition("http://schemas.microsoft.com/dotnet/2021/maui", "Microsoft.Maui.Graphics", AssemblyName = "Microsoft.Maui.Graphics")]
 
 namespace Microsoft.Maui.Controls
 {
@@ -19,6 +20,7 @@ namespace Microsoft.Maui.Controls
     {
         public string XmlNamespace { get; } = xmlNamespace;
         public string ClrNamespace { get; } = clrNamespace;
+        public string AssemblyName { get; set; }
     }
 }
 
@@ -274,7 +276,7 @@ namespace Microsoft.Maui.Controls.Xaml
             var assemblies = main.GetReferencedAssemblies().Select(Assembly.Load).Prepend(main).Concat(AppDomain.CurrentDomain.GetAssemblies()).Distinct();
             var clrNamespaces = xmlns.StartsWith("clr-namespace:")
                 ? assemblies.Select(a => (a, xmlns["clr-namespace:".Length..].Split(';')[0]))
-                : assemblies.SelectMany(a => a.GetCustomAttributes<XmlnsDefinitionAttribute>().Where(d => d.XmlNamespace == xmlns).Select(d => (a, d.ClrNamespace)));
+                : assemblies.SelectMany(a => a.GetCustomAttributes<XmlnsDefinitionAttribute>().Where(d => d.XmlNamespace == xmlns).Select(d => (d.AssemblyName == null ? a : Assembly.Load(d.AssemblyName), d.ClrNamespace)));
             return clrNamespaces.Select(n => n.Item1.GetType(n.Item2 + "." + name)).FirstOrDefault(t => t != null)
                 ?? throw new XamlParseException($"Type {name} not found in xmlns {xmlns}");
         });
