@@ -40,7 +40,8 @@ public sealed class ConsoleDevice
         return device;
     }
 
-    public T Run<T>(Func<T> action) => Dispatcher.Main.DispatchAsync(action).GetAwaiter().GetResult();
+    // Runs the action on the main thread and waits for it.
+    public T Run<T>(Func<T> action) => Dispatcher.Main.IsDispatchRequired ? Dispatcher.Main.DispatchAsync(action).GetAwaiter().GetResult() : action();
 
     public void Run(Action action) => Run(() =>
     {

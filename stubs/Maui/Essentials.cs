@@ -8,6 +8,8 @@ namespace Microsoft.Maui.Dispatching
 {
     public interface IDispatcher
     {
+        bool IsDispatchRequired { get; }
+
         bool Dispatch(Action action);
     }
 
@@ -15,15 +17,18 @@ namespace Microsoft.Maui.Dispatching
     {
         static readonly Lazy<Dispatcher> MainDispatcher = new(() => new Dispatcher());
         readonly BlockingCollection<Action> _queue = new();
+        readonly Thread _thread;
 
         Dispatcher()
         {
-            var thread = new Thread(Run) { IsBackground = true, Name = "Main" };
-            thread.Start();
+            _thread = new Thread(Run) { IsBackground = true, Name = "Main" };
+            _thread.Start();
         }
 
         // The main (UI) thread's dispatcher: its queue runs every action in turn, await continuations included.
         public static Dispatcher Main => MainDispatcher.Value;
+
+        public bool IsDispatchRequired => Thread.CurrentThread != _thread;
 
         public bool Dispatch(Action action)
         {
