@@ -30,6 +30,17 @@ public class HomeTests : AppTest
     }
 
     [Fact]
+    public void SwipeHintNudgesTheMenuUntilItIsTouched()
+    {
+        var swipeView = Find<SwipeView>("mainSwipeView");
+        WaitUntil(() => swipeView.TranslationX != 0, 12);
+        WaitUntil(() => Math.Abs(swipeView.TranslationX) < 0.01);
+        Tap(Device.Run(() => swipeView.Content));
+        Thread.Sleep(10500);
+        Assert.True(Math.Abs(Device.Run(() => swipeView.TranslationX)) < 0.01);
+    }
+
+    [Fact]
     public void SeeDetailsOpensJoinUsAndTheArrowAnimates()
     {
         var arrow = Find<Image>("transitionArrow");
