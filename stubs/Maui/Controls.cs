@@ -7,7 +7,7 @@ namespace Microsoft.Maui.Controls;
 
 [Flags]
 public enum FontAttributes { None = 0, Bold = 1, Italic = 2 }
-public enum NamedSize { Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption }
+public enum NamedSize { Default, Micro, Small, Medium, Large }
 public enum StackOrientation { Vertical, Horizontal }
 public enum LayoutAlignment { Start, Center, End, Fill }
 
@@ -17,9 +17,7 @@ public readonly struct LayoutOptions(LayoutAlignment alignment, bool expands)
     public static readonly LayoutOptions Center = new(LayoutAlignment.Center, false);
     public static readonly LayoutOptions End = new(LayoutAlignment.End, false);
     public static readonly LayoutOptions Fill = new(LayoutAlignment.Fill, false);
-    public static readonly LayoutOptions StartAndExpand = new(LayoutAlignment.Start, true);
     public static readonly LayoutOptions CenterAndExpand = new(LayoutAlignment.Center, true);
-    public static readonly LayoutOptions EndAndExpand = new(LayoutAlignment.End, true);
     public static readonly LayoutOptions FillAndExpand = new(LayoutAlignment.Fill, true);
 
     public LayoutAlignment Alignment { get; } = alignment;
