@@ -1,11 +1,5 @@
 using CommunityToolkit.Maui.Extensions;
 using Microsoft.Maui.Storage;
-using System.Net.NetworkInformation;
-namespace Juice_Pro_Evolve;
-using MailChimp.Net;
-using MailChimp.Net.Interfaces;
-using MailChimp.Net.Models;
-using MailChimp.Net.Core;
 using System.Threading.Tasks;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -16,6 +10,8 @@ using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Behaviors;
+
+namespace Juice_Pro_Evolve;
 
 public partial class PageDetails : ContentPage
 {

@@ -6,7 +6,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Graphics;
-using MailChimp.Net.Core;
 
 namespace Juice_Pro_Evolve
 {

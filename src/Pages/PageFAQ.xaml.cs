@@ -3,9 +3,7 @@ using System.ComponentModel;
 using Health_Pro_Common;
 using System.Windows.Input;
 using Microsoft.Maui.Controls;
-using System.Resources;
 using System.Net.Http;
-using System.Text.Json;
 using System;
 using CommunityToolkit.Maui.Views;
 
@@ -96,7 +94,7 @@ public partial class PageFAQ : ContentPage, INotifyPropertyChanged
                 {
                     CurrentMessage.IsPlaying = false;
                 }
-                AudioPlayer.Source = CommunityToolkit.Maui.Views.MediaSource.FromResource(audioFileName);
+                AudioPlayer.Source = MediaSource.FromResource(audioFileName);
                 AudioPlayer.Play();
                 message.IsPlaying = true;
                 CurrentMessage = message;
